@@ -1,0 +1,433 @@
+using System;
+using System.Collections;
+using System.Reflection;
+using System.Runtime.Serialization;
+using iText.Classifier;
+using iText.Classifier.SVM.Kernel;
+using log4net;
+
+namespace iText.Classifier.SVM {
+    /// <summary>
+    /// A binary SVM classifier, that is a separator of only two categories/classes,
+    /// forming a part of a multi class SVM classifer.
+    /// </summary>
+    [Serializable]
+    public partial class BinarySVM: ISerializable {
+        /* members */
+		[NonSerialized] private static readonly ILog log = LogManager.GetLogger(MethodInfo.GetCurrentMethod().DeclaringType);
+        
+        private IKernel knl = new KernelProxy(KernelProxy.KernelType.Linear);
+        private double[] alpha;
+        private double[] errors;
+        private double c = 0.0;
+        private double threshold;
+        private double Bhigh, Blow;
+        private double tolerance = 0.001;
+        private double epsilon = 0.001;
+
+        private double init_random = double.NegativeInfinity;
+        private int iUp, iLow;
+        private Set dataSet = null;
+        private IDictionary upperBoundSet = null;
+        private IDictionary lowerBoundSet = null;
+        private IDictionary supportNonBoundSet = null;
+        private IDictionary indexUpperSet = null;
+        private IDictionary indexLowerSet = null;
+        private IDictionary supportVectorSet = null;
+
+        /// <summary>
+        /// The two class labels must be non-null and different. Instances whose label equals
+        /// classField1 are the +1 side.
+        /// </summary>
+        public BinarySVM(string classField1, string classField2) 
+	    {
+            if (classField1 == null || classField2 == null || classField1 == classField2 ) 
+		    {
+			    throw new System.ArgumentException("Could not create BinarySVM with classFields : " 
+				    + classField1 + ", " + classField2);
+		    }
+            dataSet = new Set(classField1, classField2);
+        }
+        
+        /// <summary>
+        /// Only what classify needs is restored. The error cache and index sets are not stored, so
+        /// a reloaded machine can classify but cannot continue training without rebuilding.
+        /// </summary>
+        protected BinarySVM(	SerializationInfo info, 
+			        StreamingContext context) {
+             
+			this.supportVectorSet = (IDictionary)info.GetValue("sv", typeof(IDictionary));
+			this.alpha = (double[])info.GetValue("alphas",typeof(double[]));
+			this.threshold = info.GetDouble("b");
+			this.dataSet =(Set)info.GetValue("set" , typeof(Set));
+			this.knl =(IKernel) info.GetValue("krn",typeof(IKernel));
+		}
+
+        public string ClassField1 
+	    {
+            get 
+		    {
+                return dataSet.ClassField1;
+            }
+        }
+        
+        public string ClassField2 
+	    {
+            get 
+		    {
+                return dataSet.ClassField2;
+            }
+        }
+        
+        public double C 
+	    {
+            get 
+		    {
+                return (this.c);
+            }
+            set 
+		    {
+                this.c = value;
+            }
+        }
+        
+        public void addInstance(Instance inst) 
+	    {
+            if (inst != null && (inst.ClassField == dataSet.ClassField1 || inst.ClassField == dataSet.ClassField2)) 
+		    {
+                dataSet.addInstance(inst);
+            } 
+		    else 
+		    {
+			    log.Error("Could not add instance to BinarySet. instance == null or classfield does not correspond to Set");
+		    }
+        } // method add Instance
+        
+        /// <summary>
+        /// Decision value: the sum of alpha_i * y_i * K(x, x_i) over support vectors, minus the
+        /// threshold. A positive value means ClassField1.
+        /// </summary>
+        public double classify(Instance inst) 
+	    {
+            double sum = 0.0;
+            
+            foreach(int i in supportVectorSet.Keys) 
+		    {
+                sum += alpha[i] * dataSet.BinaryClassField(i) * knl.evaluate(inst,dataSet[i]);
+            }
+            return sum - threshold;
+        } // method classify
+        
+        private double classify(int i) 
+	    {
+            double sum = 0.0;
+            
+            foreach(int j in supportVectorSet.Keys) 
+		    {
+                sum += alpha[j] * dataSet.BinaryClassField(j) * knl.evaluate(dataSet,j,i);
+            }
+            return sum - threshold;
+        }
+
+        public Set Set 
+	    {
+            set 
+		    {
+                Set v = value;
+                if (v.ClassField1 == ClassField1 && v.ClassField2 == ClassField2) 
+			    {
+                    dataSet = v;
+                } 
+			    else 
+			    {
+				    log.Error("The new Set doesn't match the current ClassFields");
+			    }
+            }
+        }
+
+        /// <summary>
+        /// Checks whether example i2 violates the optimality conditions against the current
+        /// Bhigh/Blow bounds, with a 2*tolerance gap. If so, it pairs i2 with iLow or iUp and tries
+        /// a joint step. Returns 1 when alphas changed, otherwise 0.
+        /// </summary>
+        private int takeStep(int i2) 
+        {
+            // compute a takeStep from i2
+            double y1, alph1, b1;
+            int i1 = -1;
+            y1=dataSet.BinaryClassField(i2);
+            alph1 = alpha[i2];
+			// Non-bound examples keep their error cached in errors. Any other example is
+			// recomputed here and may tighten Bhigh/Blow.
+			if(supportNonBoundSet.Contains(i2)) 
+					b1 = errors[i2];
+				  else 
+				  {
+						b1 = classify(i2) + threshold - y1;
+						errors[i2] = b1;
+						if ((indexUpperSet.Contains(i2) || upperBoundSet.Contains(i2)) && b1<Bhigh) 
+						{
+							Bhigh = b1;
+							iUp = i2;
+						} 
+						else if ((indexLowerSet.Contains(i2) || lowerBoundSet.Contains(i2)) && b1>Blow) 
+						{
+							Blow = b1;
+							iLow = i2;
+						}
+                   }
+                   bool result = true;
+				  if(supportNonBoundSet.Contains(i2) || indexUpperSet.Contains(i2) || upperBoundSet.Contains(i2)) 
+				  {
+					if ( Blow - b1> 2*tolerance ) 
+					{
+						result = false;
+						i1 = iLow;
+					}
+				  }
+				  if (supportNonBoundSet.Contains(i2) || indexLowerSet.Contains(i2) || lowerBoundSet.Contains(i2)) 
+				  {
+					if ( b1-Bhigh > 2*tolerance ) 
+					{
+						result = false;
+						i1 = iUp;
+					}
+				  }
+				  if (result) return 0;
+				  // For a non-bound example both directions can violate, so the partner with the
+				  // larger gap is chosen.
+				  if (supportNonBoundSet.Contains(i2)) 
+				  {
+					if ( Blow - b1 > b1 -Bhigh ) 
+					{
+						i1 = iLow;
+					}
+					else 
+					{
+						i1 = iUp;
+					}
+				  }
+				  if ( ! examineExample(i1,i2,b1) ) return 0;
+				  return 1;
+        }
+
+        public void BuildClassifier(IKernel kernel) 
+	    {
+            if(kernel != null) 
+		    {
+                knl = kernel;
+            }
+            BuildClassifier();
+        }
+
+        /// <summary>
+        /// Trains with the two-threshold variant of sequential minimal optimisation. It alternates
+        /// full sweeps over all examples with sweeps over non-bound examples until a full sweep
+        /// changes nothing.
+        /// </summary>
+        public void BuildClassifier() 
+	    {
+			int datasetLength = dataSet.Length;
+			Bhigh = -1;
+			Blow = 1;
+			threshold = 0;
+			// When C is unset (0), it is derived as n / (sum of K(x_i,x_i)). For 10 examples with
+			// unit self-kernel that gives C = 1.
+			if (C==0) { // C non calcolato
+				for (int i=0; i<datasetLength;++i) {
+					C+=knl.evaluate(dataSet,i,i);
+				}
+				C = datasetLength/C;
+			}
+			alpha=new double[datasetLength];
+			iLow = -1;
+			iUp = -1;
+			// Finds one example of each class to seed iUp and iLow. If a class is missing, an
+			// index stays -1 and the writes to errors below throw.
+			for (int i=0; i<datasetLength;++i) 
+			{
+				if (dataSet.BinaryClassField(i) == 1) 
+				{
+					iUp = i;
+				}
+				if (dataSet.BinaryClassField(i) == -1) 
+				{
+					iLow = i;
+				}
+				if (iLow>-1 && iUp>-1) 
+				{
+					break;
+				}
+			}
+			errors = new double[datasetLength];
+			errors[iLow]= 1;
+			errors[iUp]= -1;
+			supportNonBoundSet = new Hashtable();
+			indexUpperSet = new Hashtable();
+			upperBoundSet = new Hashtable();
+			indexLowerSet = new Hashtable();
+			lowerBoundSet = new Hashtable();
+			supportVectorSet = new Hashtable();
+			// All alphas start at 0. Positive examples go into indexUpperSet and the rest into
+			// lowerBoundSet.
+			for (int i=0; i<datasetLength;++i) 
+			{
+				if (dataSet.BinaryClassField(i) == 1) 
+				{
+					indexUpperSet.Add(i,null);
+				} 
+				else 
+				{
+					lowerBoundSet.Add(i,null);
+				}
+			}
+
+			int nTakeStep = 0;
+			bool examineAll = true;
+
+			while( nTakeStep > 0 || examineAll) 
+			{
+				nTakeStep=0;
+				if (examineAll) 
+				{
+					for (int i=0; i<datasetLength;++i) 
+					{
+						nTakeStep+= takeStep(i);
+					}
+				} 
+				else 
+				{
+					for (int i=0; i<datasetLength;++i) 
+					{
+						if (supportNonBoundSet.Contains(i) )
+						{
+							nTakeStep += takeStep(i);
+							// Stops the inner sweep once the bounds agree within 2*tolerance,
+							// which means optimality has been reached.
+							if (Bhigh > Blow -2*tolerance) 
+							{
+								nTakeStep=0;
+								break;
+							}
+						}
+					}
+				}
+				if (examineAll) {
+					examineAll=false;
+				} 
+				else if (nTakeStep==0) {
+					examineAll=true;
+				}
+			}
+			// The threshold is taken as the midpoint of the two final bounds.
+			threshold = (Blow+Bhigh)/2.0;
+		} // method BuildClassifier
+
+
+		/// <summary>
+		/// Fraction of training examples whose decision sign differs from their label. Returns NaN
+		/// for an empty set.
+		/// </summary>
+		private double errorRate() {
+			int right=0, wrong=0;
+			for (int i=0; i<dataSet.Length;++i) {
+				if ((this.classify(i)>0) != (dataSet.BinaryClassField(i)>0)) {
+					wrong++;
+				} else {
+					right++;
+				}
+			}
+			return wrong/(double)(wrong+right);
+		}
+
+		/// <summary>
+		/// Prints diagnostics to the console: the alpha balance, the objective, negative alphas,
+		/// the error rate and support vector counts.
+		/// </summary>
+		private void checkKKT() 
+		{
+			double sum = 0;
+			for (int i=0; i<dataSet.Length; i++) 
+			{
+				sum+=alpha[i]*dataSet.BinaryClassField(i);
+			} 
+			Console.WriteLine("Alpha sum : " + sum);
+			for (int i=0; i<dataSet.Length; i++) 
+			{
+				double fx = this.classify(dataSet[i]);
+				if (alpha[i]==0 && alpha[i]*fx < 1) 
+					Console.WriteLine("KKT condition 1 violated: "+alpha[i]*fx);
+				if (alpha[i]>0 && alpha[i]<C && alpha[i]*fx != 1)
+					Console.WriteLine("KKT condition 2 violated: "+alpha[i]*fx);
+				if (alpha[i]==C && alpha[i]*fx > 1)
+					Console.WriteLine("KKT condition 3 violated: "+alpha[i]*fx);
+			}
+			double sum_alpha = 0.0;
+			for (int i=0; i<dataSet.Length; i++) {
+				sum_alpha +=alpha[i];
+			}
+			double sum_constrains = 0.0;
+			for (int p=0; p< dataSet.Length; p++) {
+				for (int q = 0; q < dataSet.Length; q++) {
+					sum_constrains += alpha[p]*alpha[q]*dataSet.BinaryClassField(p)*dataSet.BinaryClassField(q)*knl.evaluate(dataSet, p, q);
+				}
+			}
+			Console.WriteLine("Objective function="+(sum_alpha-sum_constrains/2));
+			for(int i=0;i<dataSet.Length;i++) {
+				if(alpha[i]<0) {
+					Console.WriteLine("alph["+i+"]="+alpha[i]+" < 0");
+				}
+			}
+			sum = 0.0;
+			for (int p=0; p< dataSet.Length; p++) {
+				sum += alpha[p]*dataSet.BinaryClassField(p);
+			}
+			Console.WriteLine("s="+sum);
+			Console.WriteLine("error_rate="+errorRate());
+			int nonbound = 0;
+			int boundsupport = 0;
+			for (int p=0; p< dataSet.Length; p++) {
+				if (alpha[p]>0) {
+					if (alpha[p]<C) nonbound++;
+					else boundsupport++;
+				}
+			}
+			Console.WriteLine("non_bound="+nonbound);
+			Console.WriteLine("bound_support="+boundsupport);
+			
+		} // method checkKKT
+
+		public override String ToString()
+	    {
+			System.Text.StringBuilder sb = new System.Text.StringBuilder();
+            foreach(int i in supportVectorSet.Keys)
+		    {
+		        sb.Append(dataSet.BinaryClassField(i) + " * " + alpha[i] + " * K(X,X"+ i + ")\n");
+            }
+			sb.Append("- " + threshold.ToString() + "\n");
+			sb.Append("Number of support vectors: " + supportVectorSet.Count + "\n");
+			if(knl is KernelProxy)
+			{
+				sb.Append("Cache hits: + " + ((KernelProxy) knl).CacheHit +"\n");
+				sb.Append("Total hits: + " + ((KernelProxy) knl).TotalHit +"\n");
+				sb.Append("Hit ratio: + " + ((KernelProxy) knl).HitRatio +"\n");
+			}
+
+            return sb.ToString();
+        }
+
+		/// <summary>
+		/// The keys must match the ones read back in the deserialization constructor.
+		/// </summary>
+		public void GetObjectData( SerializationInfo info , StreamingContext context) {
+
+			info.AddValue("sv", supportVectorSet);
+			info.AddValue("alphas", alpha);
+			info.AddValue("b", threshold);
+			info.AddValue("set", dataSet);
+			info.AddValue("krn", knl);
+
+		}
+	
+	} // class BinarySVM
+} // namespace iText.Classifier.SVM
