@@ -308,7 +308,7 @@ namespace iText {
             Category classify(Document document);
         }
         public enum ClassifierState {
-            Untrained,
+            UnTrained,
             Trained
         }
     }
@@ -316,37 +316,12 @@ namespace iText {
 
 }
 
-namespace iText.Classifier.SVM.Kernel {
-    using System;
-
-    /// <remarks>Interface for the kernel machines.</remarks>
-    public interface IKernel {
-
-        /// <returns>The value of the kernel function</returns>
-        double evaluate(iText.Classifier.SVM.Set theSet, int index1, int index2);
-
-        double evaluate(iText.Classifier.SVM.Instance ex1, iText.Classifier.SVM.Instance ex2);
-    }
-}
 namespace iText.Knowledge {
     using System;
     using System.Collections;
     using iText.Text;
 
     public delegate void CategoryEventHandler(Category cat);
-}
-namespace iText.Knowledge {
-    using System;
-
-    public interface IFeatureSelector {
-        Index Filter(Index input);
-    }
-}
-namespace iText.Knowledge {
-    using System;
-    public interface IFeatureVectorBuilder {
-        void buildFeatureVector(Document doc);
-    }
 }
 namespace iText.Text {
     using System;
@@ -416,6 +391,21 @@ namespace iText.Text {
     public partial class DefaultAnalyzer : IAnalyzer, ISerializable {
         private Hashtable swords = null;
         private IStemmer stemmer = null;
+        public DefaultAnalyzer() {
+            swords = new Hashtable();
+            stemmer = new PorterStemmer();
+        }
+        protected DefaultAnalyzer(SerializationInfo info, StreamingContext context) {
+            swords = (Hashtable)info.GetValue("stopwords", typeof(Hashtable));
+            stemmer = new PorterStemmer();
+        }
+        /// <summary>
+        /// Words, lower-cased, without stop words, stemmed. Stop words are matched before
+        /// stemming, so the table holds them lower case and unstemmed.
+        /// </summary>
+        public StringTokenizer getTokenizer(String text) {
+            return new StemmingFilter(new StopWordFilter(new LowerCaseFilter(new WordTokenizer(text)), swords), stemmer);
+        }
         public Hashtable StopWords {
             get { return swords; }
             set { lock (swords) { swords = value; } }

@@ -164,12 +164,12 @@ namespace iText.Knowledge
                 // Resolves the category through an indexer with a Category argument.
                 int index = this[category];
 
-                // An unknown category still bumps version and raises Removed.
                 if ( index > -1 )
+                {
                     list.RemoveAt( index );
-
-                version++;
-                OnRemoved( category );
+                    version++;
+                    OnRemoved( category );
+                }
             }
         }
 
@@ -239,9 +239,8 @@ namespace iText.Knowledge
             fireProgress( 0 );
             if ( Count > 0 )
             {
-                // Integer division: 1 / Count is 0 for more than one category and 1 for exactly
-                // one, so intermediate progress is reported as 0 or as whole counts.
-                double categoryLoadwithEnd100percent = 1 / Count;
+                // Each category adds its share of 100 percent.
+                double categoryLoadwithEnd100percent = 100.0 / Count;
                 double n = 0;
 
                 foreach ( Category category in list )
@@ -279,6 +278,17 @@ namespace iText.Knowledge
 
                 }
                 return cat;
+            }
+        }
+
+        /// <summary>
+        /// the position of a category (matched by ID), -1 if it is not in this collection
+        /// </summary>
+        public int this[ Category category ]
+        {
+            get
+            {
+                return list.IndexOf( category );
             }
         }
 

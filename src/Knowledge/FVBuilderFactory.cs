@@ -17,5 +17,19 @@ namespace iText.Knowledge
         };
 
         #endregion
+        public static IFeatureVectorBuilder Create( BuilderType type, KnowledgeManager km )
+        {
+            switch ( type )
+            {
+                case BuilderType.Binary:
+                    return new BinFeatureVectorBuilder( km.Index, km.Analyzer );
+                case BuilderType.TermFrequency:
+                    return new TFFeatureVectorBuilder( km.Index, km.Analyzer );
+                case BuilderType.TFIDF:
+                    return new TFIDFFeatureVectorBuilder( km.Index, km.Analyzer, km.Categories.DocumentCount );
+                default:
+                    throw new ITextException( "Wrong FeatureVectorBuilderType chosen" );
+            }
+        }
     }
 }
