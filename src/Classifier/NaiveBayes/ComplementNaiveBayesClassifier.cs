@@ -39,6 +39,38 @@ namespace iText.Classifier.NaiveBayes   {
 			categories = (Categories)info.GetValue("categories",typeof(Categories));
 			state = (ClassifierState)info.GetValue("state",typeof(ClassifierState));
 		}
+
+		/// <summary>
+		/// Weighs each word by its smoothed log share among the documents of every other category,
+		/// that is of the category's complement.
+		/// </summary>
+		public void train(Categories categories) 
+		{
+			this.categories = categories;
+			numWords = index.Count;
+			double[] totals = new double[categories.Count];
+			double[,] sums = NaiveBayesClassifier.sumFeatures(categories, numWords, totals);
+			wordWeights = new double[categories.Count,numWords];
+			for (int i=0;i<categories.Count;i++) 
+			{
+				double complementTotal = 0;
+				for (int k=0;k<categories.Count;k++) 
+				{
+					if (k!=i) complementTotal+=totals[k];
+				}
+				for (int j=0;j<numWords;j++) 
+				{
+					double complementSum = 0;
+					for (int k=0;k<categories.Count;k++) 
+					{
+						if (k!=i) complementSum+=sums[k,j];
+					}
+					wordWeights[i,j] = Math.Log((1+complementSum)/(numWords+complementTotal));
+				}
+				OnProgressChange(100.0*(i+1)/categories.Count);
+			}
+			state = ClassifierState.Trained;
+		}
 	
 		/// <summary>
 		/// Scores each category as the document's term weights times that category's word weights,

@@ -42,6 +42,75 @@ namespace iText.Classifier.NaiveBayes {
 			index = (Index)info.GetValue("index",typeof(Index));
 			state = (ClassifierState)info.GetValue("state",typeof(ClassifierState));
 		}
+
+		/// <summary>
+		/// Multinomial model with Laplace smoothing: the log probability of each word in each
+		/// category, and each category's share of all documents.
+		/// </summary>
+		public void train(Categories categories) 
+		{
+			this.categories = categories;
+			numWords = index.Count;
+			double[] totals = new double[categories.Count];
+			double[,] sums = sumFeatures(categories, numWords, totals);
+			probWordInCategory = new double[categories.Count,numWords];
+			probOfCategory = new double[categories.Count];
+			for (int i=0;i<categories.Count;i++) 
+			{
+				for (int j=0;j<numWords;j++) 
+				{
+					probWordInCategory[i,j] = Math.Log((1+sums[i,j])/(numWords+totals[i]));
+				}
+				probOfCategory[i] = (double)categories[i].Documents.Count/categories.DocumentCount;
+				OnProgressChange(100.0*(i+1)/categories.Count);
+			}
+			state = ClassifierState.Trained;
+		}
+
+		/// <summary>
+		/// Returns the category with the highest log prior plus word fit; on a tie the earlier one.
+		/// </summary>
+		public Category classify(Document document) 
+		{
+			if (document==null)
+				throw new ArgumentNullException();
+			if (this.State != ClassifierState.Trained)
+				throw new ClassifierException("Need to train classifier first!");
+
+			int best = 0;
+			double[] score = new double[categories.Count];
+			for (int i=0;i<categories.Count;i++) 
+			{
+				score[i] = Math.Log(probOfCategory[i]) + computeWordCategoryFit(document.Vector, i);
+				if (score[i]>score[best]) 
+				{
+					best = i;
+				}
+			}
+			return categories[best];
+		}
+
+		/// <summary>
+		/// Sums each of the first numWords features over each category's documents, laid out as
+		/// [category, word]; totals receives each category's sum over all features.
+		/// </summary>
+		internal static double[,] sumFeatures(Categories categories, int numWords, double[] totals) 
+		{
+			double[,] sums = new double[categories.Count,numWords];
+			for (int i=0;i<categories.Count;i++) 
+			{
+				foreach (Document doc in categories[i].Documents) 
+				{
+					for (int j=0;j<numWords;j++) 
+					{
+						double val = doc.Vector[j];
+						sums[i,j] += val;
+						totals[i] += val;
+					}
+				}
+			}
+			return sums;
+		}
 	
 	  // Internal helper function: Computes a score describing how well the
 	  // feature vector fits the category
