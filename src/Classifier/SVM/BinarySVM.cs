@@ -211,6 +211,111 @@ namespace iText.Classifier.SVM {
 				  return 1;
         }
 
+		/// <summary>
+		/// Joint step for the pair (i1, i2), F2 being the F of i2: moves both alphas to the optimum
+		/// along their constraint line within [L, H], then updates the cached F values, the sets
+		/// and Bhigh/Blow. Returns false when the alphas did not move.
+		/// </summary>
+		private bool examineExample(int i1, int i2, double F2) 
+		{
+			if (i1 == i2) return false;
+			double alph1 = alpha[i1], alph2 = alpha[i2], F1 = errors[i1];
+			int y1 = dataSet.BinaryClassField(i1), y2 = dataSet.BinaryClassField(i2);
+			int s = y1*y2;
+			double L, H;
+			if (s < 0) 
+			{
+				L = Math.Max(0, alph2-alph1);
+				H = Math.Min(C, C+alph2-alph1);
+			} 
+			else 
+			{
+				L = Math.Max(0, alph2+alph1-C);
+				H = Math.Min(C, alph2+alph1);
+			}
+			if (L == H) return false;
+			double k11 = knl.evaluate(dataSet,i1,i1);
+			double k12 = knl.evaluate(dataSet,i1,i2);
+			double k22 = knl.evaluate(dataSet,i2,i2);
+			double eta = 2*k12-k11-k22;
+			double a2;
+			if (eta < 0) 
+			{
+				a2 = alph2 - y2*(F1-F2)/eta;
+				if (a2 < L) a2 = L;
+				else if (a2 > H) a2 = H;
+			} 
+			else 
+			{
+				// The objective (to be minimised) at both ends of the line.
+				double f1 = y1*F1 - alph1*k11 - s*alph2*k12;
+				double f2 = y2*F2 - s*alph1*k12 - alph2*k22;
+				double L1 = alph1 + s*(alph2-L);
+				double H1 = alph1 + s*(alph2-H);
+				double Lobj = L1*f1 + L*f2 + 0.5*L1*L1*k11 + 0.5*L*L*k22 + s*L*L1*k12;
+				double Hobj = H1*f1 + H*f2 + 0.5*H1*H1*k11 + 0.5*H*H*k22 + s*H*H1*k12;
+				if (Lobj < Hobj-epsilon) a2 = L;
+				else if (Lobj > Hobj+epsilon) a2 = H;
+				else a2 = alph2;
+			}
+			if (Math.Abs(a2-alph2) < epsilon*(a2+alph2+epsilon)) return false;
+			double a1 = alph1 + s*(alph2-a2);
+			// Round-off next to a bound is put on the bound, so that the sets stay exact.
+			if (a1 < 1e-8*C) a1 = 0;
+			else if (a1 > C-1e-8*C) a1 = C;
+			if (a2 < 1e-8*C) a2 = 0;
+			else if (a2 > C-1e-8*C) a2 = C;
+			alpha[i1] = a1;
+			alpha[i2] = a2;
+
+			double d1 = y1*(a1-alph1), d2 = y2*(a2-alph2);
+			Bhigh = double.MaxValue;
+			Blow = -double.MaxValue;
+			foreach (int i in supportNonBoundSet.Keys) 
+			{
+				if (i == i1 || i == i2) continue;
+				errors[i] += d1*knl.evaluate(dataSet,i1,i) + d2*knl.evaluate(dataSet,i2,i);
+				if (errors[i] < Bhigh) { Bhigh = errors[i]; iUp = i; }
+				if (errors[i] > Blow) { Blow = errors[i]; iLow = i; }
+			}
+			errors[i1] = F1 + d1*k11 + d2*k12;
+			errors[i2] = F2 + d1*k12 + d2*k22;
+			place(i1);
+			place(i2);
+			return true;
+		}
+
+		/// <summary>
+		/// Moves example i into the sets that its alpha and label call for, and lets its F
+		/// tighten Bhigh (up sets) or Blow (low sets).
+		/// </summary>
+		private void place(int i) 
+		{
+			supportNonBoundSet.Remove(i);
+			indexUpperSet.Remove(i);
+			upperBoundSet.Remove(i);
+			indexLowerSet.Remove(i);
+			lowerBoundSet.Remove(i);
+			supportVectorSet.Remove(i);
+			bool positive = dataSet.BinaryClassField(i) == 1;
+			IDictionary target;
+			if (alpha[i] > 0 && alpha[i] < C) target = supportNonBoundSet;
+			else if (alpha[i] <= 0) target = positive ? indexUpperSet : lowerBoundSet;
+			else target = positive ? indexLowerSet : upperBoundSet;
+			target.Add(i, null);
+			if (alpha[i] > 0) supportVectorSet.Add(i, null);
+			if (target != indexLowerSet && target != lowerBoundSet && errors[i] < Bhigh) 
+			{
+				Bhigh = errors[i];
+				iUp = i;
+			}
+			if (target != indexUpperSet && target != upperBoundSet && errors[i] > Blow) 
+			{
+				Blow = errors[i];
+				iLow = i;
+			}
+		}
+
         public void BuildClassifier(IKernel kernel) 
 	    {
             if(kernel != null) 

@@ -139,9 +139,9 @@ namespace iText.Classifier.SVM {
 						{
 							log.Info("Skipping Combination " + categories[i].Name + ":" + categories[j].Name + " one of them is empty....");
 						}
-						// Reports the share finished before this pair, so it lags one step behind;
-						// the final 100 is sent after the loops.
-						OnProgressChange( (double)done /(double)numClassifiers *100 );
+						// Reports the share finished including this pair; the final 100 is sent
+						// after the loops.
+						OnProgressChange( (double)(done+1) /(double)numClassifiers *100 );
 					}
 					else 
 					{
@@ -155,6 +155,7 @@ namespace iText.Classifier.SVM {
 		{
 			throw new ClassifierException("Can only train with more than one category!");
 		}
+		state = ClassifierState.Trained;
 		OnProgressChange(100);
 	}
 
