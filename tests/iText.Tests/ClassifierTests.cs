@@ -1,0 +1,46 @@
+using iText.Classifier;
+using iText.Knowledge;
+using Xunit;
+
+namespace iText.Tests
+{
+    /// <summary>
+    /// Jobs 1-3: each classifier, trained through Categoriser, names the right category for new text.
+    /// </summary>
+    public class ClassifierTests
+    {
+        private static void AssertClassifiesNewText( CategoriserArgs args )
+        {
+            using ( Corpus corpus = new Corpus() )
+            {
+                Categoriser categoriser = new Categoriser( args );
+                categoriser.train( corpus.Categories() );
+                FileDocument[] docs = corpus.NewDocuments();
+                for ( int i = 0; i < docs.Length; i++ )
+                    Assert.Equal( Corpus.Texts[ i ][ 0 ], categoriser.classify( docs[ i ] ).Name );
+            }
+        }
+
+        [Fact]
+        public void ComplementNaiveBayesByDefault()
+        {
+            AssertClassifiesNewText( new CategoriserArgs() );
+        }
+
+        [Fact]
+        public void NaiveBayes()
+        {
+            CategoriserArgs args = new CategoriserArgs();
+            args.ClassifierType = ClassifierFactory.ClassifierType.NaiveBayes;
+            AssertClassifiesNewText( args );
+        }
+
+        [Fact]
+        public void MultiClassSupportVectorMachine()
+        {
+            CategoriserArgs args = new CategoriserArgs();
+            args.ClassifierType = ClassifierFactory.ClassifierType.SupportVectorMachine;
+            AssertClassifiesNewText( args );
+        }
+    }
+}
