@@ -42,5 +42,21 @@ namespace iText.Tests
             args.ClassifierType = ClassifierFactory.ClassifierType.SupportVectorMachine;
             AssertClassifiesNewText( args );
         }
+
+        [Theory]
+        [InlineData( ClassifierFactory.ClassifierType.ComplementNaiveBayes )]
+        [InlineData( ClassifierFactory.ClassifierType.NaiveBayes )]
+        [InlineData( ClassifierFactory.ClassifierType.SupportVectorMachine )]
+        public void StateReadsTrainedOnlyAfterTraining( ClassifierFactory.ClassifierType type )
+        {
+            using ( Corpus corpus = new Corpus() )
+            {
+                Categories categories = corpus.Categories();
+                IMultiClassClassifier classifier = ClassifierFactory.Create( type, new KnowledgeManager( categories, new CategoriserArgs() ) );
+                Assert.Equal( ClassifierState.UnTrained, classifier.State );
+                classifier.train( categories );
+                Assert.Equal( ClassifierState.Trained, classifier.State );
+            }
+        }
     }
 }
