@@ -215,7 +215,7 @@ namespace iText.Knowledge
             for ( int i = 0; i < vector.Dimension; i++ )
             {
                 if ( vector[ i ] != 0 )
-                    vector[ i ] = vector[ i ] * Math.Log( 1 + ( numAllDocs / TermsDFs[ i ] ) );
+                    vector[ i ] = vector[ i ] * Math.Log( 1 + ( (double)numAllDocs / TermsDFs[ i ] ) );
                 
             }
             // Normalize works in place and returns the same instance.

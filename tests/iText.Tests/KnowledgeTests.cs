@@ -10,7 +10,7 @@ namespace iText.Tests
     /// </summary>
     public class KnowledgeTests
     {
-        // The goal and team components of the vector that classify puts on a new text, then its norm.
+        // The goal and "and" components of the vector that classify puts on a new text, then its norm.
         private static double[] VectorOf( FVBuilderFactory.BuilderType type, string text )
         {
             using ( Corpus corpus = new Corpus() )
@@ -21,14 +21,14 @@ namespace iText.Tests
                 categoriser.train( corpus.Categories() );
                 FileDocument doc = corpus.Write( "new.txt", text );
                 categoriser.classify( doc );
-                return new[] { doc.Vector[ categoriser.Index[ "goal" ] ], doc.Vector[ categoriser.Index[ "team" ] ], doc.Vector.EuklNorm };
+                return new[] { doc.Vector[ categoriser.Index[ "goal" ] ], doc.Vector[ categoriser.Index[ "and" ] ], doc.Vector.EuklNorm };
             }
         }
 
         [Fact]
         public void WeightingDecidesTheVector()
         {
-            const string text = "goal goal goal team";
+            const string text = "goal goal goal and";
             double[] binary = VectorOf( FVBuilderFactory.BuilderType.Binary, text );
             Assert.Equal( 1, binary[ 0 ] );
             Assert.Equal( 1, binary[ 1 ] );
@@ -37,10 +37,10 @@ namespace iText.Tests
             Assert.Equal( 3, tf[ 0 ] );
             Assert.Equal( 1, tf[ 1 ] );
 
-            // goal is in 3 of 12 documents, team in 4: idf = log(1 + 12 / df), then normalised.
+            // goal is in 3 of 12 documents, and in 7: idf = log(1 + 12 / df), then normalised.
             double[] tfidf = VectorOf( FVBuilderFactory.BuilderType.TFIDF, text );
-            double goalWeight = 3 * Math.Log( 1 + 12 / 3 ), teamWeight = Math.Log( 1 + 12 / 4 );
-            Assert.Equal( goalWeight / teamWeight, tfidf[ 0 ] / tfidf[ 1 ], 9 );
+            double goalWeight = 3 * Math.Log( 1 + 12.0 / 3 ), andWeight = Math.Log( 1 + 12.0 / 7 );
+            Assert.Equal( goalWeight / andWeight, tfidf[ 0 ] / tfidf[ 1 ], 9 );
             Assert.Equal( 1, tfidf[ 2 ], 9 );
         }
 
