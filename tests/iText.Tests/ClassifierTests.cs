@@ -1,4 +1,7 @@
+using System.Collections;
+using System.Runtime.Serialization;
 using iText.Classifier;
+using iText.Classifier.SVM;
 using iText.Knowledge;
 using Xunit;
 
@@ -41,6 +44,22 @@ namespace iText.Tests
             CategoriserArgs args = new CategoriserArgs();
             args.ClassifierType = ClassifierFactory.ClassifierType.SupportVectorMachine;
             AssertClassifiesNewText( args );
+
+            // The C set on the machine reaches each binary machine it builds.
+            using ( Corpus corpus = new Corpus() )
+            {
+                Categories categories = corpus.Categories();
+                new KnowledgeManager( categories, new CategoriserArgs() );
+                MultiClassSVM svm = new MultiClassSVM();
+                svm.C = 1;
+                svm.train( categories );
+                SerializationInfo info = new SerializationInfo( typeof( MultiClassSVM ), new FormatterConverter() );
+                svm.GetObjectData( info, new StreamingContext() );
+                IList machines = (IList)info.GetValue( "binarysets", typeof( IList ) );
+                Assert.Equal( 3, machines.Count );
+                foreach ( BinarySVM machine in machines )
+                    Assert.Equal( 1, machine.C );
+            }
         }
 
         [Theory]

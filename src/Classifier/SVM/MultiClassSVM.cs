@@ -28,7 +28,7 @@ namespace iText.Classifier.SVM {
 	  private IList binarySets = null;
 	  private Categories categories = null; // set of Categories
 
-		private double SVMC = 2;
+		private double SVMC = 5;
 		private double SVMGamma = 0.005;
 
 		/* Properties */
@@ -125,7 +125,7 @@ namespace iText.Classifier.SVM {
 								bs.addInstance(new Instance(d.Vector,categories[j].ID));
 							} 
 
-							bs.C = 5;
+							bs.C = SVMC;
 							bs.BuildClassifier(knl);
 							
 							// The cache is keyed by index within this pair's set, so it must be
