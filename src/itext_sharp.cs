@@ -33,10 +33,11 @@ namespace iText {
         }
         /// <summary>
         /// Only knowledge and classifier are restored. args and Progress subscribers are not part
-        /// of the saved state, so args is null after loading and train reads it.
+        /// of the saved state, so a loaded categoriser trains with CategoriserArgs.DEFAULT.
         /// </summary>
         protected Categoriser(SerializationInfo info, StreamingContext context) {
             logger.Info("De-Serializing " + typeof(Categoriser).Name + "...");
+            this.args = CategoriserArgs.DEFAULT;
             this.knowledge = (KnowledgeManager)info.GetValue("knowledge", typeof(KnowledgeManager));
             this.classifier = (IMultiClassClassifier)info.GetValue("classifier", typeof(IMultiClassClassifier));
         }

@@ -16,7 +16,7 @@ namespace iText.Knowledge
     /// detail and shall not be exposed to the API.
     /// </summary>
     [Serializable]
-    public class Index : ISerializable
+    public class Index : ISerializable, IDeserializationCallback
     {
         [NonSerialized]
         private static readonly ILog logger = LogManager.GetLogger( MethodBase.GetCurrentMethod().DeclaringType );
@@ -34,8 +34,8 @@ namespace iText.Knowledge
         #region serialization
 
         /// <summary>
-        /// Only word2Index is restored here; indexToWord stays null until OnDeserialization
-        /// rebuilds it.
+        /// Only word2Index is restored here; indexToWord stays null until the formatter calls
+        /// OnDeserialization, which rebuilds it.
         /// </summary>
         protected Index( SerializationInfo info, StreamingContext context )
         {
@@ -109,9 +109,7 @@ namespace iText.Knowledge
         {
             get
             {
-                // Only the upper bound is checked; a negative index reaches the table and returns
-                // null.
-                if ( indexToWord.Count - index > 0 )
+                if ( index >= 0 && indexToWord.Count - index > 0 )
                     return (string)indexToWord[ index ];
                 else
                     throw new IndexOutOfRangeException();
@@ -261,6 +259,8 @@ namespace iText.Knowledge
 
             if ( word2Index != null )
             {
+                // The formatter may call this before the table's own callback has refilled it.
+                word2Index.OnDeserialization( sender );
                 IndexEntry entry;
                 foreach ( DictionaryEntry en in word2Index )
                 {

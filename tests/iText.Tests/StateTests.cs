@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
 using iText.Classifier;
 using iText.Knowledge;
@@ -42,6 +43,15 @@ namespace iText.Tests
                     Assert.Equal( expected, fromFile.classify( new FileDocument( doc.ID ) ).ID );
                     Assert.Equal( expected, fromStream.classify( new FileDocument( doc.ID ) ).ID );
                 }
+
+                // A loaded model can be trained again, and its index read on its own reads back.
+                fromFile.train( corpus.Categories() );
+                Assert.Equal( "sport", fromFile.classify( corpus.NewDocuments()[ 0 ] ).Name );
+                stream = new MemoryStream();
+                new BinaryFormatter().Serialize( stream, trained.Index );
+                stream.Position = 0;
+                Knowledge.Index index = (Knowledge.Index)new BinaryFormatter().Deserialize( stream );
+                Assert.Equal( "goal", index[ index[ "goal" ] ] );
             }
         }
 
