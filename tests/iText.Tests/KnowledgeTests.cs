@@ -37,7 +37,7 @@ namespace iText.Tests
             Assert.Equal( 3, tf[ 0 ] );
             Assert.Equal( 1, tf[ 1 ] );
 
-            // goal is in 3 of 12 documents, and in 7: idf = log(1 + 12 / df), then normalised.
+            // goal is in 3 of 12 documents, "and" in 7: idf = log(1 + 12 / df), then normalised.
             double[] tfidf = VectorOf( FVBuilderFactory.BuilderType.TFIDF, text );
             double goalWeight = 3 * Math.Log( 1 + 12.0 / 3 ), andWeight = Math.Log( 1 + 12.0 / 7 );
             Assert.Equal( goalWeight / andWeight, tfidf[ 0 ] / tfidf[ 1 ], 9 );
