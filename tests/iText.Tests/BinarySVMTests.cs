@@ -6,7 +6,7 @@ using Xunit;
 namespace iText.Tests
 {
     /// <summary>
-    /// Job 10: a BinarySVM of one's own, trained by SMO with each kernel.
+    /// A BinarySVM of one's own, trained by SMO with each kernel.
     /// </summary>
     public class BinarySVMTests
     {

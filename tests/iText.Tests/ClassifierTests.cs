@@ -8,7 +8,7 @@ using Xunit;
 namespace iText.Tests
 {
     /// <summary>
-    /// Jobs 1-3: each classifier, trained through Categoriser, names the right category for new text.
+    /// Each classifier, trained through Categoriser, names the right category for new text.
     /// </summary>
     public class ClassifierTests
     {

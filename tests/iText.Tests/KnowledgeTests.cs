@@ -6,7 +6,7 @@ using Xunit;
 namespace iText.Tests
 {
     /// <summary>
-    /// Jobs 4, 5 and 8: document weighting, feature selection and keeping categories.
+    /// Document weighting, feature selection and keeping categories.
     /// </summary>
     public class KnowledgeTests
     {

@@ -7,7 +7,7 @@ using Xunit;
 namespace iText.Tests
 {
     /// <summary>
-    /// Job 11: misuse is refused.
+    /// Misuse is refused.
     /// </summary>
     public class MisuseTests
     {

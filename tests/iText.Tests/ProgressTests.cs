@@ -6,7 +6,7 @@ using Xunit;
 namespace iText.Tests
 {
     /// <summary>
-    /// Job 7: training and loading report their progress, ending at 100.
+    /// Training and loading report their progress, ending at 100.
     /// </summary>
     public class ProgressTests
     {

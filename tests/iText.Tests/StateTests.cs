@@ -9,7 +9,7 @@ using Xunit;
 namespace iText.Tests
 {
     /// <summary>
-    /// Job 6: a saved model, loaded from a file or a stream, classifies as the saved one did; what
+    /// A saved model, loaded from a file or a stream, classifies as the saved one did; what
     /// is no model of this library is refused.
     /// </summary>
     public class StateTests

@@ -8,7 +8,7 @@ using Xunit;
 namespace iText.Tests
 {
     /// <summary>
-    /// Job 9: the default analyzer, stop-word lists, and an analyzer of one's own built from the
+    /// The default analyzer, stop-word lists, and an analyzer of one's own built from the
     /// filters.
     /// </summary>
     public class TextTests
