@@ -332,7 +332,6 @@ namespace iText.Text {
     using System.Runtime.Serialization;
     using log4net;
 
-    // WordListLoader
     public sealed class WordListLoader {
         private static readonly ILog logger = log4net.LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
         /// <summary>
@@ -387,7 +386,6 @@ namespace iText.Text {
         }
     }
 
-    // DefaultAnalyzer
     [Serializable]
     public partial class DefaultAnalyzer : IAnalyzer, ISerializable {
         private Hashtable swords = null;
@@ -417,12 +415,10 @@ namespace iText.Text {
         }
     }
 
-    // IAnalyzer / Analyzer
     public interface IAnalyzer {
         StringTokenizer getTokenizer(String text);
     }
 
-    // IStemmer / Stemmer
     public interface IStemmer {
         String Stem(String word);
     }
@@ -430,7 +426,6 @@ namespace iText.Text {
         public abstract Token Next();
     }
 
-    // LengthLimitFilter / StringTokenizer
     public class LengthLimitFilter : StringTokenizer {
         private StringTokenizer input = null;
         private int length = 0;
@@ -453,7 +448,6 @@ namespace iText.Text {
         }
     }
 
-    //LogFilter /StringTokenizer
     public class LogFilter : StringTokenizer {
         private StringTokenizer input = null;
         public LogFilter(StringTokenizer input) {
@@ -472,7 +466,6 @@ namespace iText.Text {
         }
     }
 
-    // LowerCaseFilter / StringTokenizer
     public sealed class LowerCaseFilter : StringTokenizer {
         private StringTokenizer input = null;
         public LowerCaseFilter(StringTokenizer input) {
@@ -488,7 +481,6 @@ namespace iText.Text {
         }
     }
 
-    // StemmingFilter/ StringTokenizer
     public sealed class StemmingFilter : StringTokenizer {
         private StringTokenizer input = null;
         private IStemmer stemmer = null;
