@@ -103,9 +103,8 @@ namespace iText.Knowledge
             if ( Progress != null )
             {
                 // Handlers are called one by one; an exception in one stops the rest.
-                foreach ( Delegate t in Progress.GetInvocationList() )
+                foreach ( ProgressHandler e in Progress.GetInvocationList() )
                 {
-                    ProgressHandler e = (ProgressHandler)t;
                     e( percent );
                 }
             }

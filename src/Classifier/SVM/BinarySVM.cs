@@ -133,10 +133,9 @@ namespace iText.Classifier.SVM {
 	    {
             set 
 		    {
-                Set v = value;
-                if (v.ClassField1 == ClassField1 && v.ClassField2 == ClassField2) 
+                if (value.ClassField1 == ClassField1 && value.ClassField2 == ClassField2) 
 			    {
-                    dataSet = v;
+                    dataSet = value;
                 } 
 			    else 
 			    {
@@ -153,10 +152,9 @@ namespace iText.Classifier.SVM {
         private int takeStep(int i2) 
         {
             // compute a takeStep from i2
-            double y1, alph1, b1;
+            double y1, b1;
             int i1 = -1;
             y1=dataSet.BinaryClassField(i2);
-            alph1 = alpha[i2];
 			// Non-bound examples keep their error cached in errors. Any other example is
 			// recomputed here and may tighten Bhigh/Blow.
 			if(supportNonBoundSet.Contains(i2)) 

@@ -41,7 +41,7 @@ namespace iText.Classifier.SVM {
 			}
 			set
 			{
-				SVMC = (double)value;
+				SVMC = value;
 			}
 		}
 		
@@ -53,7 +53,7 @@ namespace iText.Classifier.SVM {
 			}
 			set
 			{
-				SVMGamma = (double)value;
+				SVMGamma = value;
 			}
 		}
 
@@ -141,7 +141,7 @@ namespace iText.Classifier.SVM {
 						}
 						// Reports the share finished including this pair; the final 100 is sent
 						// after the loops.
-						OnProgressChange( (double)(done+1) /(double)numClassifiers *100 );
+						OnProgressChange( (double)(done+1) /numClassifiers *100 );
 					}
 					else 
 					{

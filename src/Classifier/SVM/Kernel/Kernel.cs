@@ -17,10 +17,7 @@ namespace iText.Classifier.SVM.Kernel
         /// </summary>
         public double evaluate(Set theSet,int index1,int index2)
 		{
-			Instance obj1 = theSet[index1];
-			Instance obj2 = theSet[index2];
-
-			return evaluate(obj1,obj2);
+			return evaluate(theSet[index1],theSet[index2]);
 		}
 	}
 }

@@ -57,7 +57,7 @@ namespace iText.Classifier.SVM.Kernel
 		/// </summary>
 		public double HitRatio
 		{
-			get { return (double)cacheHit/(double)totalHit; }
+			get { return (double)cacheHit/totalHit; }
 		}
 		
 		/// <summary>

@@ -11,10 +11,7 @@ namespace iText.Classifier.SVM.Kernel
 		/// </summary>
 		public override double evaluate(Instance ex1,Instance ex2)
 		{
-			iText.Knowledge.FeatureVector v1 = ex1.Values;
-			iText.Knowledge.FeatureVector v2 = ex2.Values;
-            
-			return (v1*v2);
+			return ex1.Values*ex2.Values;
 		}
 	}
 }
