@@ -149,35 +149,35 @@ namespace iText.Classifier.SVM {
         /// Bhigh/Blow bounds, with a 2*tolerance gap. If so, it pairs i2 with iLow or iUp and tries
         /// a joint step. Returns 1 when alphas changed, otherwise 0.
         /// </summary>
-        private int takeStep(int i2) 
+        private int examineExample(int i2) 
         {
             // compute a takeStep from i2
-            double y1, b1;
+            double y2, F2;
             int i1 = -1;
-            y1=dataSet.BinaryClassField(i2);
+            y2=dataSet.BinaryClassField(i2);
 			// Non-bound examples keep their error cached in errors. Any other example is
 			// recomputed here and may tighten Bhigh/Blow.
 			if(supportNonBoundSet.Contains(i2)) 
-					b1 = errors[i2];
+					F2 = errors[i2];
 				  else 
 				  {
-						b1 = classify(i2) + threshold - y1;
-						errors[i2] = b1;
-						if ((indexUpperSet.Contains(i2) || upperBoundSet.Contains(i2)) && b1<Bhigh) 
+						F2 = classify(i2) + threshold - y2;
+						errors[i2] = F2;
+						if ((indexUpperSet.Contains(i2) || upperBoundSet.Contains(i2)) && F2<Bhigh) 
 						{
-							Bhigh = b1;
+							Bhigh = F2;
 							iUp = i2;
 						} 
-						else if ((indexLowerSet.Contains(i2) || lowerBoundSet.Contains(i2)) && b1>Blow) 
+						else if ((indexLowerSet.Contains(i2) || lowerBoundSet.Contains(i2)) && F2>Blow) 
 						{
-							Blow = b1;
+							Blow = F2;
 							iLow = i2;
 						}
                    }
                    bool result = true;
 				  if(supportNonBoundSet.Contains(i2) || indexUpperSet.Contains(i2) || upperBoundSet.Contains(i2)) 
 				  {
-					if ( Blow - b1> 2*tolerance ) 
+					if ( Blow - F2> 2*tolerance ) 
 					{
 						result = false;
 						i1 = iLow;
@@ -185,7 +185,7 @@ namespace iText.Classifier.SVM {
 				  }
 				  if (supportNonBoundSet.Contains(i2) || indexLowerSet.Contains(i2) || lowerBoundSet.Contains(i2)) 
 				  {
-					if ( b1-Bhigh > 2*tolerance ) 
+					if ( F2-Bhigh > 2*tolerance ) 
 					{
 						result = false;
 						i1 = iUp;
@@ -196,7 +196,7 @@ namespace iText.Classifier.SVM {
 				  // larger gap is chosen.
 				  if (supportNonBoundSet.Contains(i2)) 
 				  {
-					if ( Blow - b1 > b1 -Bhigh ) 
+					if ( Blow - F2 > F2 -Bhigh ) 
 					{
 						i1 = iLow;
 					}
@@ -205,7 +205,7 @@ namespace iText.Classifier.SVM {
 						i1 = iUp;
 					}
 				  }
-				  if ( ! examineExample(i1,i2,b1) ) return 0;
+				  if ( ! takeStep(i1,i2,F2) ) return 0;
 				  return 1;
         }
 
@@ -214,7 +214,7 @@ namespace iText.Classifier.SVM {
 		/// along their constraint line within [L, H], then updates the cached F values, the sets
 		/// and Bhigh/Blow. Returns false when the alphas did not move.
 		/// </summary>
-		private bool examineExample(int i1, int i2, double F2) 
+		private bool takeStep(int i1, int i2, double F2) 
 		{
 			if (i1 == i2) return false;
 			double alph1 = alpha[i1], alph2 = alpha[i2], F1 = errors[i1];
@@ -395,7 +395,7 @@ namespace iText.Classifier.SVM {
 				{
 					for (int i=0; i<datasetLength;++i) 
 					{
-						nTakeStep+= takeStep(i);
+						nTakeStep+= examineExample(i);
 					}
 				} 
 				else 
@@ -404,7 +404,7 @@ namespace iText.Classifier.SVM {
 					{
 						if (supportNonBoundSet.Contains(i) )
 						{
-							nTakeStep += takeStep(i);
+							nTakeStep += examineExample(i);
 							// Stops the inner sweep once the bounds agree within 2*tolerance,
 							// which means optimality has been reached.
 							if (Bhigh > Blow -2*tolerance) 
