@@ -388,14 +388,14 @@ namespace iText.Text {
 
     [Serializable]
     public partial class DefaultAnalyzer : IAnalyzer, ISerializable {
-        private Hashtable swords = null;
+        private Hashtable stopWords = null;
         private IStemmer stemmer = null;
         public DefaultAnalyzer() {
-            swords = new Hashtable();
+            stopWords = new Hashtable();
             stemmer = new PorterStemmer();
         }
         protected DefaultAnalyzer(SerializationInfo info, StreamingContext context) {
-            swords = (Hashtable)info.GetValue("stopwords", typeof(Hashtable));
+            stopWords = (Hashtable)info.GetValue("stopwords", typeof(Hashtable));
             stemmer = new PorterStemmer();
         }
         /// <summary>
@@ -403,15 +403,15 @@ namespace iText.Text {
         /// stemming, so the table holds them lower case and unstemmed.
         /// </summary>
         public StringTokenizer getTokenizer(String text) {
-            return new StemmingFilter(new StopWordFilter(new LowerCaseFilter(new WordTokenizer(text)), swords), stemmer);
+            return new StemmingFilter(new StopWordFilter(new LowerCaseFilter(new WordTokenizer(text)), stopWords), stemmer);
         }
         public Hashtable StopWords {
-            get { return swords; }
-            set { lock (swords) { swords = value; } }
+            get { return stopWords; }
+            set { lock (stopWords) { stopWords = value; } }
         }
         public void GetObjectData(SerializationInfo info, StreamingContext context) {
             // Only the stop-word table is written. The stemmer is not part of the saved state.
-            info.AddValue("stopwords", this.swords);
+            info.AddValue("stopwords", this.stopWords);
         }
     }
 

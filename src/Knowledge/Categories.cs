@@ -239,14 +239,14 @@ namespace iText.Knowledge
             if ( Count > 0 )
             {
                 // Each category adds its share of 100 percent.
-                double categoryLoadwithEnd100percent = 100.0 / Count;
+                double percentPerCategory = 100.0 / Count;
                 double n = 0;
 
                 foreach ( Category category in list )
                 {
                     if ( category.NeedsLoad )
                         category.Load();
-                    n = n + categoryLoadwithEnd100percent;
+                    n = n + percentPerCategory;
                     fireProgress( n );
                 }
             }

@@ -179,5 +179,5 @@ namespace iText.Classifier.NaiveBayes {
 			}
 		}
 
-	} // class NaiveBaysClassifier
+	} // class NaiveBayesClassifier
 } // namespace iText.Classifier.NaiveBayes

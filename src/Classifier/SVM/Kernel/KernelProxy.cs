@@ -21,9 +21,9 @@ namespace iText.Classifier.SVM.Kernel
 		private int cacheHit = 0;
 		private int totalHit = 0;
 		
-		public KernelProxy(Kernel Kernel) 
+		public KernelProxy(Kernel kernel) 
 		{
-			this.realKernel = Kernel;        
+			this.realKernel = kernel;        
 		}
 		public KernelProxy(KernelType type) {	
 			switch(type) {
