@@ -387,7 +387,7 @@ namespace iText.Text {
     }
 
     [Serializable]
-    public partial class DefaultAnalyzer : IAnalyzer, ISerializable {
+    public class DefaultAnalyzer : IAnalyzer, ISerializable {
         private Hashtable stopWords = null;
         private IStemmer stemmer = null;
         public DefaultAnalyzer() {

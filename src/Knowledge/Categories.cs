@@ -7,7 +7,7 @@ using log4net;
 namespace iText.Knowledge
 {
 	[ Serializable ]
-	public partial class Categories : IEnumerable, ISerializable
+	public class Categories : IEnumerable, ISerializable
 	{
 
 

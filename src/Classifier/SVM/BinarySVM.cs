@@ -12,7 +12,7 @@ namespace iText.Classifier.SVM {
     /// forming a part of a multi class SVM classifer.
     /// </summary>
     [Serializable]
-    public partial class BinarySVM: ISerializable {
+    public class BinarySVM: ISerializable {
         /* members */
 		[NonSerialized] private static readonly ILog log = LogManager.GetLogger(MethodInfo.GetCurrentMethod().DeclaringType);
         
